@@ -61,7 +61,6 @@ namespace Android.Webkit
         public enum PluginState
         {
             On,
-            OnDemand,
             Off,
         }
 
