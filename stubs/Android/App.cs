@@ -68,11 +68,12 @@ namespace Android.App
             Assembly app = GetType().Assembly;
             string name = ResourceClass(app, "Layout").GetFields().First(f => (int)f.GetRawConstantValue() == layoutResID).Name;
             string file = Path.Combine(Path.GetDirectoryName(app.Location), "Resources", "layout", name + ".axml");
+            Type ids = ResourceClass(app, "Id");
             XNamespace android = "http://schemas.android.com/apk/res/android";
             foreach (XElement element in XDocument.Load(file).Root.DescendantsAndSelf("WebView"))
             {
                 string id = ((string)element.Attribute(android + "id")).Split('/')[1];
-                views[(int)ResourceClass(app, "Id").GetField(id).GetRawConstantValue()] = new WebView();
+                views[(int)ids.GetField(id).GetRawConstantValue()] = new WebView();
             }
         }
 
