@@ -212,10 +212,19 @@ namespace Android.OS
         {
         }
 
+        Task<TResult> result;
+
         public AsyncTask<TParams, TProgress, TResult> Execute(params TParams[] @params)
         {
-            Task.Run(() => OnPostExecute(RunInBackground(@params)));
+            result = Task.Run(() => RunInBackground(@params));
+            result.ContinueWith(done => OnPostExecute(done.Result), TaskContinuationOptions.OnlyOnRanToCompletion);
             return this;
+        }
+
+        // Waits for RunInBackground and returns its result.
+        public TResult GetResult()
+        {
+            return result.Result;
         }
     }
 }

@@ -101,6 +101,10 @@ namespace GALDETOR.Tests
         {
             MainActivity activity = Launch();
             Assert.True(activity.IsPlayServicesAvailable());
+            var observer = new MyObserver();
+            observer.OnNext("");
+            Assert.Equal("ad-42", observer.did);
+            Assert.Equal("ad-42", new GALDETOR.Droid.Device().getDeviceID());
 
             Environment.SetEnvironmentVariable("ADVERTISING_ID", null);
             Assert.False(activity.IsPlayServicesAvailable());

@@ -22,13 +22,11 @@ namespace GALDETOR.Droid
 
         public string getDeviceID() {
 
-            new AdInfo().Execute(new[] { "" });
-
             AdInfo y = new AdInfo();
 
 
             
-            string temp = y.asyncDID;
+            string temp = y.Execute(new[] { "" }).GetResult();
 
 
             return temp;

@@ -34,7 +34,7 @@ namespace GALDETOR.Droid
 
             try
             {
-                idInfo = AdvertisingIdClient.GetAdvertisingIdInfo(Android.App.Application.Context);
+                idInfo = await Task.Run(() => AdvertisingIdClient.GetAdvertisingIdInfo(Android.App.Application.Context));
             }catch(Exception e)
             {
                 Android.Util.Log.Debug("spotx", "MainActivity | GetAdInfo | e = " + e);
@@ -195,7 +195,7 @@ namespace GALDETOR.Droid
             {
 
                 view.LoadUrl(url);
-                return false;
+                return true;
             }
 
             public override void OnPageFinished(WebView view, string url)

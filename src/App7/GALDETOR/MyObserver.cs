@@ -36,13 +36,11 @@ namespace GALDETOR.Droid
 
             Android.Util.Log.Debug("spotx", "MyObserver | getDeviceID start");
 
-            new AdInfo().Execute(new[] { "" });
-
             AdInfo y = new AdInfo();
 
-            string temp = y.asyncDID;
+            string temp = y.Execute(new[] { "" }).GetResult();
 
-            did = y.asyncDID;
+            did = temp;
 
             Android.Util.Log.Debug("spotx", "MyObserver | did = "+did);
 
