@@ -34,7 +34,7 @@ namespace GALDETOR.Droid
 
             try
             {
-                idInfo = await Task.Run(() => AdvertisingIdClient.GetAdvertisingIdInfo(Android.App.Application.Context));
+                idInfo = await Device.GetSomethingAsync();
             }catch(Exception e)
             {
                 Android.Util.Log.Debug("spotx", "MainActivity | GetAdInfo | e = " + e);
