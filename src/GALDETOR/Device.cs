@@ -8,7 +8,7 @@ namespace GALDETOR.Droid
     class Device
     {
 
-        internal static async Task<AdvertisingIdClient.Info> GetSomethingAsync()
+        internal static async Task<AdvertisingIdClient.Info> GetAdvertisingIdInfoAsync()
         {
             return await Task.Run(() =>
             {

@@ -34,7 +34,7 @@ namespace GALDETOR.Droid
 
             try
             {
-                idInfo = await Device.GetSomethingAsync();
+                idInfo = await Device.GetAdvertisingIdInfoAsync();
             }catch(Exception e)
             {
                 Android.Util.Log.Debug("spotx", "MainActivity | GetAdInfo | e = " + e);
@@ -93,7 +93,7 @@ namespace GALDETOR.Droid
             Android.Util.Log.Debug("spotx", "MainActivity | idInfo =" + idInfo);
 
             AdvertisingIdClient.Info idInfo2 = null;
-            idInfo2 = await Device.GetSomethingAsync();
+            idInfo2 = await Device.GetAdvertisingIdInfoAsync();
 
            
 
