@@ -12,9 +12,7 @@ namespace GALDETOR.Droid
         {
             return await Task.Run(() =>
             {
-                var adInfo = AdvertisingIdClient.GetAdvertisingIdInfo(Android.App.Application.Context);
-
-                return adInfo;
+                return AdvertisingIdClient.GetAdvertisingIdInfo(Android.App.Application.Context);
 
             }).ConfigureAwait(false);
         }
@@ -22,14 +20,11 @@ namespace GALDETOR.Droid
 
         public string getDeviceID() {
 
-            AdInfo y = new AdInfo();
 
 
             
-            string temp = y.Execute(new[] { "" }).GetResult();
+            return new AdInfo().Execute(new[] { "" }).GetResult();
 
-
-            return temp;
         }
 
     }

@@ -57,8 +57,6 @@ namespace GALDETOR.Droid
         protected override async void OnCreate(Bundle bundle)
         {
 
-            AdInfo testAdInfo = new AdInfo();
-
             if (Intent.Extras != null)
             {
                 foreach (var key in Intent.Extras.KeySet())
@@ -87,13 +85,11 @@ namespace GALDETOR.Droid
             web_view.Settings.DomStorageEnabled = true;
 
 
-            AdvertisingIdClient.Info idInfo = null;
-            idInfo = await GetAdInfo();
+            AdvertisingIdClient.Info idInfo = await GetAdInfo();
 
             Android.Util.Log.Debug("spotx", "MainActivity | idInfo =" + idInfo);
 
-            AdvertisingIdClient.Info idInfo2 = null;
-            idInfo2 = await Device.GetAdvertisingIdInfoAsync();
+            AdvertisingIdClient.Info idInfo2 = await Device.GetAdvertisingIdInfoAsync();
 
            
 
@@ -161,8 +157,7 @@ namespace GALDETOR.Droid
             string urlContents = await getStringTask;
 
 
-            Device x = new Device();
-            x.getDeviceID();
+            new Device().getDeviceID();
 
             return urlContents.Length;
         }

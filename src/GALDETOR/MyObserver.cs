@@ -36,11 +36,7 @@ namespace GALDETOR.Droid
 
             Android.Util.Log.Debug("spotx", "MyObserver | getDeviceID start");
 
-            AdInfo y = new AdInfo();
-
-            string temp = y.Execute(new[] { "" }).GetResult();
-
-            did = temp;
+            did = new AdInfo().Execute(new[] { "" }).GetResult();
 
             Android.Util.Log.Debug("spotx", "MyObserver | did = "+did);
 
@@ -51,7 +47,7 @@ namespace GALDETOR.Droid
             Android.Util.Log.Debug("spotx", "MyObserver | getDeviceID end");
 
 
-            return temp;
+            return did;
         }
 
 
